@@ -26,6 +26,7 @@ public class PauseMenu : MonoBehaviour
 
     public void Quit()
     {
+        UnityEngine.Time.timeScale = 1f;
         SceneManager.LoadScene("_menu");
     }
 }

@@ -25,7 +25,7 @@ internal static class Play
     }
 
     /// <summary>Runs the commands; returns what the last one printed.</summary>
-    public static string Run(params string[] lines) => lines.Select(Host.Run).Last();
+    public static string Run(params string[] lines) => lines.Select(Host.Run).ToList().LastOrDefault();
 
     /// <summary>One value of a status line.</summary>
     public static string Value(string status, string name) => Regex.Match(status, $@"(?<=\b{name}=)\S+").Value;

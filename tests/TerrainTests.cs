@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Terrain;
 using UnityEngine;
 using Xunit;
@@ -26,5 +28,69 @@ public class TerrainTests
         Play.Load("race");
         Play.Run("frames");
         Assert.Equal(mesh.vertices, Play.Find<TerrainGenerator>().GetComponent<MeshFilter>().mesh.vertices);
+    }
+
+    [Fact]
+    public void RoadGivesNavTargetsAndMarkersInRowOrderAndThePlayerStartsOverRowSeven()
+    {
+        Play.Load("race");
+        var status = Play.Run("frames");
+        var terrain = Play.Find<TerrainGenerator>();
+        var road = Play.Private<PolyData>(terrain, "_meshData").Road;
+        var centres = Enumerable.Range(0, terrain.Length).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => road[x, y]))
+            .Where(c => c != null && c.Center).Select(c => c.CenterPosition).ToList();
+        Assert.Equal(terrain.Length, centres.Count);
+        Assert.Equal(centres, Play.Private<List<Vector3>>(terrain, "_navTargets"));
+        var markers = Play.Private<List<GameObject>>(terrain, "_roadMarkers");
+        Assert.Equal(centres, markers.Select(m => m.transform.position));
+
+        var row7 = Enumerable.Range(0, terrain.Width).Select(x => road[x, 7]).Where(c => c != null).ToList();
+        var car = terrain.Player.transform.position;
+        Assert.Equal(row7.Average(c => c.Height) + 4, car.y, 3);
+        Assert.Equal((row7.First().BottomLeft.x + row7.Last().BottomRight.x) / 2, car.x, 3);
+
+        var pixels = ((Texture2D)terrain.GetComponent<MeshRenderer>().material.mainTexture).GetPixels();
+        Assert.Equal(terrain.ColorType, new[] { pixels[0], pixels[49], pixels[49 * 50], pixels[2499] });
+        Assert.Equal(terrain.Length.ToString(), Play.Value(status, "targets"));
+    }
+
+    [Fact]
+    public void EachWayToANewMapReseedsAndPutsThePlayerBackOnTheRoad()
+    {
+        Play.Load("race");
+        Play.Run("frames");
+        var terrain = Play.Find<TerrainGenerator>();
+        var car = terrain.Player.transform;
+        var seeds = new List<int> { terrain.PerlinNoise.Seed };
+
+        void NewMap(params string[] commands)
+        {
+            Play.Run(commands);
+            Assert.DoesNotContain(terrain.PerlinNoise.Seed, seeds);
+            seeds.Add(terrain.PerlinNoise.Seed);
+            var targets = Play.Private<List<Vector3>>(terrain, "_navTargets");
+            Assert.Equal(targets, Play.Private<List<GameObject>>(terrain, "_roadMarkers").Select(m => m.transform.position));
+            Assert.Equal(3 * 2 + 2, car.position.z, 3);
+            Assert.Contains(targets, t => Vector3.Distance(t, car.position) < 10);
+        }
+
+        NewMap("key P", "frames");
+        NewMap("pad 2 Y", "frames", "pad 2");
+        NewMap("call TerrainGenerator.CheckCarPosition 500 0 500 9");
+        Assert.Equal(car.position + new Vector3(0, 5, -5), terrain.Camera.transform.position);
+        NewMap("call TerrainGenerator.RegenMap");
+        Play.Run("call TerrainGenerator.CheckCarPosition 500 0 500 10", $"call TerrainGenerator.CheckCarPosition {car.position.x} {car.position.y} {car.position.z} 0");
+        Assert.Equal(seeds.Last(), terrain.PerlinNoise.Seed);
+
+        // Driven in first gear straight up the map, the car leaves the Bounds trigger at its far end.
+        Play.Run("set CarController.Gear 1", "pad 1 RT=1");
+        var farthest = 0f;
+        for (var i = 0; i < 1200 && terrain.PerlinNoise.Seed == seeds.Last(); i++)
+        {
+            farthest = car.position.z;
+            Play.Run("frames");
+        }
+        Assert.InRange(farthest, 190, 200);
+        NewMap();
     }
 }

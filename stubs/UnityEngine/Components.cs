@@ -106,13 +106,9 @@ namespace UnityEngine
         private Color[] _pixels;
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
-            this.width = width;
-            this.height = height;
             _pixels = new Color[width * height];
         }
 
-        public int width { get; }
-        public int height { get; }
         public FilterMode filterMode { get; set; }
         public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
         public Color[] GetPixels() => (Color[])_pixels.Clone();

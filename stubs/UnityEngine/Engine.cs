@@ -19,7 +19,7 @@ namespace UnityEngine
         public static string Scene { get; private set; }
         public static int FrameCount { get; private set; }
         public static double GameTime { get; private set; }
-        public static double RealTime { get; private set; }
+        internal static double RealTime { get; private set; }
         public static bool Quit { get; set; }
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();

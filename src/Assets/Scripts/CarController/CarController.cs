@@ -103,7 +103,7 @@ namespace Assets.Scripts.CarController
             AddDownForce();
             LimitTopSpeed();
             // With the throttle at 0.1 or less, speed drops 1% per physics step as coasting drag.
-            if (!(Throttle <= 0.1)) return;
+            if (!(Throttle <= 0.1f)) return;
             _body.velocity *= 0.99f;
         }
 

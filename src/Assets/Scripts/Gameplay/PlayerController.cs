@@ -128,7 +128,7 @@ namespace Assets.Scripts.Gameplay
             // Ignores stick movement below 0.1, summed across both axes.
             if (movement < 0.1f) return;
             // Below 0.7 clutch the shift is refused, and both motors buzz as a warning.
-            if (_car.Clutch < 0.7)
+            if (_car.Clutch < 0.7f)
             {
                 state.SetRumble(_players[1], 0.75f, 0.75f);
                 return;

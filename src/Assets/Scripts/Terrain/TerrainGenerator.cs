@@ -344,7 +344,7 @@ namespace Assets.Scripts.Terrain
                         _navTargets.Add(centre);
                         
                         // Marker cubes persist across redraws and are reused by nav target index.
-                        if (_roadMarkers.Count <= _navTargets.Count)
+                        if (_roadMarkers.Count < _navTargets.Count)
                         {
                             GameObject vis = GameObject.CreatePrimitive(PrimitiveType.Cube);
                             vis.transform.localScale = new Vector3(0.5f, 0.25f, 1f);
