@@ -2,7 +2,6 @@
 // scripts, with time, keys, the log and plain physics, as shared/engine-notes.md describes.
 // Engine is the host's side: it registers scenes, loads one, presses keys and steps frames.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -102,7 +101,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by name on a script, public or private; an exception is printed.</summary>
-        public static object Send(MonoBehaviour script, string message, params object[] args)
+        public static void Send(MonoBehaviour script, string message, params object[] args)
         {
             var key = (script.GetType(), message, args.Length);
             if (!Methods.TryGetValue(key, out var method))
@@ -116,12 +115,11 @@ namespace UnityEngine
             }
             try
             {
-                return method?.Invoke(script, args);
+                method?.Invoke(script, args);
             }
             catch (TargetInvocationException e)
             {
                 Console.WriteLine($"{e.InnerException.GetType().Name} in {script.GetType().Name}.{message}: {e.InnerException.Message}");
-                return null;
             }
         }
 
