@@ -28,20 +28,12 @@ public static class Scenes
         return obj.AddComponent<T>();
     }
 
-    private static AudioSource Audio(string name, AudioClip clip)
-    {
-        var source = Add<AudioSource>(name);
-        source.clip = clip;
-        return source;
-    }
-
-    private static Text Label(string name) => Add<Text>(name);
-
     private static void Menu()
     {
         var menu = Add<MenuController>("MenuController");
         menu.LevelToLoad = "race";
-        menu.StartHorn = Audio("StartHorn", new AudioClip("StartHorn", 2f));
+        menu.StartHorn = Add<AudioSource>("StartHorn");
+        menu.StartHorn.clip = new AudioClip("StartHorn", 2f);
         var plinth = Add<RotatePlinth>("Plinth");
         plinth.RotationSpeed = 30;
         plinth.gameObject.AddComponent<MeshRenderer>();
@@ -126,7 +118,7 @@ public static class Scenes
         horn.gameObject.AddComponent<AudioSource>();
         horn.HornSounds = new[] { new AudioClip("Horn1", 1f), new AudioClip("Horn2", 1.5f) };
         var timer = Add<GameTimer>("GameTimer");
-        timer.GameTimerText = Label("TimerText");
+        timer.GameTimerText = Add<Text>("TimerText");
         timer.GameTimerValue = 300;
 
         var speedo = Add<Speedometer>("Speedometer");
@@ -155,10 +147,10 @@ public static class Scenes
 
     private static void Pads()
     {
-        Add<TestScript>("TestScript").Display = Label("Display");
+        Add<TestScript>("TestScript").Display = Add<Text>("Display");
         var two = Add<TwoPlayerController>("TwoPlayerController");
-        two.Player1 = Label("Player1");
-        two.Player2 = Label("Player2");
+        two.Player1 = Add<Text>("Player1");
+        two.Player2 = Add<Text>("Player2");
     }
 
     private static void Shifter()
