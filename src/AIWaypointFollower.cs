@@ -32,7 +32,7 @@ public class AIWaypointFollower : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Once no node matches the index, SetTarget leaves the last target in place.
-        if(_currentNodeIDToTarget <= _maxWaypointID)
+        if(_currentNodeIDToTarget < _maxWaypointID)
         { 
             MoveToTarget();
         }

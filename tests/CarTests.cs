@@ -25,6 +25,13 @@ public class CarTests
         Play.Run("set CarController.Gear 0", "set CarController.Steering 20", "frames 3");
         Assert.Equal(new[] { 0f, 0f, 20f, 20f }, Wheels().Select(w => w.steerAngle));
         Assert.All(Wheels(), w => Assert.Equal(0, w.motorTorque));
+        // A car that wakes turned and tilted keeps its wheels square to it, the front pair steered.
+        Play.Run("set CarController.Steering 0", "frames");
+        Car().transform.eulerAngles = new Vector3(10, 90, 0);
+        Engine.Send(Car(), "Awake");
+        Play.Run("set CarController.Steering 20", "frames 3");
+        Assert.Equal(new[] { 0f, 0f, 20f, 20f }, Wheels().Select(w => MathF.Round(w.transform.localEulerAngles.y, 3)));
+        Car().transform.eulerAngles = Vector3.zero;
 
         Body().velocity = new Vector3(0, 0, 100);
         Assert.Equal("130", Play.Value(Play.Run("frames 6"), "speed"));
@@ -43,7 +50,7 @@ public class CarTests
     }
 
     [Fact]
-    public void GearFactorCutsTorqueBelowTheBandReversesItAboveAndNeutralAndReverseSkipIt()
+    public void GearFactorCutsTorqueBelowTheBandAndAllOfItAboveAndNeutralAndReverseSkipIt()
     {
         Play.Load("race");
         Play.Run("frames", "set CarController.Throttle 1");
@@ -57,7 +64,7 @@ public class CarTests
 
         var full = Torque(3, 90);
         Assert.Equal(1 - 30 / 110f, Torque(3, 40) / full, 3);
-        Assert.Equal(110 - 120, Torque(3, 120) / full, 2);
+        Assert.Equal(0, Torque(3, 120));
         Assert.Equal(0, Torque(0, 40));
         Assert.Equal(Car().GearRatio.Evaluate(-1) / Car().GearRatio.Evaluate(3), Torque(-1, 120) / full, 3);
     }
@@ -106,6 +113,12 @@ public class CarTests
     public void StickFlickGlidesTheShifterToTheNeighbourAndTheGearFollowsOnArrival()
     {
         Play.Load("race");
+        // Marker Ids need not match their places under Markers.
+        foreach (var marker in UnityEngine.Object.FindObjectsOfType<Assets.Scripts.Gearbox.GearMarker>())
+        {
+            marker.Id += 10;
+            for (var i = 0; i < marker.Neighbors.Length; i++) marker.Neighbors[i].Id += 10;
+        }
         Play.Run("frames", "set CarController.Gear 3", "pad 2 LT=1 RY=1", "frames");
         var status = Play.Run("pad 2 LT=1 RX=1", "frames", "pad 2 LT=1", "frames 5");
         Assert.Equal("0", Play.Value(status, "gear"));
@@ -113,6 +126,8 @@ public class CarTests
         var shifter = Play.Find<Assets.Scripts.Gearbox.GearboxController>().transform.Cast<Transform>().First();
         Assert.Equal("2", Play.Value(Play.Run("frames 5"), "gear"));
         Assert.True(Vector3.Distance(new Vector3(0, 1, 0), shifter.position) <= 0.1f);
+        Play.Run("pad 2 LT=1 RY=-1", "frames", "pad 2 LT=1", "frames 20");
+        Assert.True(Vector3.Distance(Vector3.zero, shifter.position) <= 0.1f);
     }
 
     [Fact]

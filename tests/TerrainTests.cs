@@ -28,6 +28,15 @@ public class TerrainTests
         Play.Load("race");
         Play.Run("frames");
         Assert.Equal(mesh.vertices, Play.Find<TerrainGenerator>().GetComponent<MeshFilter>().mesh.vertices);
+
+        // With no road above, a road cell's top-left corner meets the road cell up and to its left.
+        terrain = Play.Find<TerrainGenerator>();
+        var grid = new PolyMeshData[terrain.Width, terrain.Length];
+        grid[5, 5] = new PolyMeshData { TopLeft = new Vector3(9, 0, 11) };
+        grid[4, 6] = new PolyMeshData { BottomRight = new Vector3(9, 1, 11) };
+        var vertices = new List<Vector3>();
+        Engine.Send(terrain, "DrawRoad", vertices, new List<int>(), new List<Vector2>(), grid);
+        Assert.Equal(new Vector3(9, 1.05f, 11), vertices[1]);
     }
 
     [Fact]
@@ -52,6 +61,14 @@ public class TerrainTests
         var pixels = ((Texture2D)terrain.GetComponent<MeshRenderer>().material.mainTexture).GetPixels();
         Assert.Equal(terrain.ColorType, new[] { pixels[0], pixels[49], pixels[49 * 50], pixels[2499] });
         Assert.Equal(terrain.Length.ToString(), Play.Value(status, "targets"));
+
+        // Scrolled half a map on, the top half is built afresh and the kept rows stay as they are.
+        var data = Play.Private<PolyData>(terrain, "_meshData");
+        Engine.Send(terrain, "ShiftMapData");
+        var kept = Enumerable.Range(0, 50).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => (data.Road[x, y], data.Road[x, y]?.Height, data.Terrain[x, y].Height))).ToList();
+        terrain.GetComponent<VisibleRoad>().CreatePolyTerrain(data, terrain.Width, terrain.Length, terrain._position, terrain.PerlinNoise, new List<Vector3>(), terrain.MountainModifer, true);
+        Assert.Equal(kept, Enumerable.Range(0, 50).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => (data.Road[x, y], data.Road[x, y]?.Height, data.Terrain[x, y].Height))));
+        Assert.Contains(Enumerable.Range(0, terrain.Width), x => data.Road[x, 60] != null);
     }
 
     [Fact]

@@ -16,6 +16,7 @@ public class TrafficTests
         var cars = Object.FindObjectsOfType<AIWaypointFollower>();
         Assert.Equal(vehicles.Select(v => v.Obj), cars.Select(c => c.gameObject));
         Assert.All(cars, c => Assert.Equal(("AICar(Clone)", 10f, 5f), (c.name, c.MaxVelocity, c.GetComponent<Rigidbody>().drag)));
+        Assert.All(vehicles, v => Assert.NotEmpty(v.AiPoints));
         var points = vehicles[0].AiPoints;
         var nodes = cars[0].waypoints.OrderBy(n => n.WaypointNumber).ToList();
         Assert.Equal(Enumerable.Range(0, (points.Count + 4) / 5).Select(i => (points[5 * i], $"Waypoint_{i}")), nodes.Select(n => (n.transform.position, n.name)));
@@ -26,7 +27,7 @@ public class TrafficTests
         Assert.All(cars.Zip(before), p => Assert.True(Angle(p.First) < p.Second || p.Second < 1e-3f));
 
         // Up to two frames' pushes reach one physics step.
-        for (var i = 0; i < 900; i++)
+        for (var i = 0; i < 1200; i++)
         {
             Play.Run("frames");
             Assert.All(cars, c => Assert.True(c.GetComponent<Rigidbody>().velocity.magnitude <= c.MaxVelocity + 2 * c.Power));
@@ -45,6 +46,13 @@ public class TrafficTests
         Assert.Equal((0, nodes[0].transform), (car._currentNodeIDToTarget, car.currentTarget));
         Engine.Send(car, "OnTriggerEnter", nodes[0].GetComponent<BoxCollider>());
         Assert.Equal((1, nodes[1].transform), (car._currentNodeIDToTarget, car.currentTarget));
+        // Past the last waypoint the car pushes no more.
+        foreach (var node in nodes.Skip(1)) Engine.Send(car, "OnTriggerEnter", node.GetComponent<BoxCollider>());
+        var body = car.GetComponent<Rigidbody>();
+        Play.Run("frames 3");
+        body.velocity = Vector3.zero;
+        Play.Run("frames 5");
+        Assert.Equal((nodes.Count, Vector3.zero), (car._currentNodeIDToTarget, body.velocity));
     }
 
     [Fact]

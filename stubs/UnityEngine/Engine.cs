@@ -173,7 +173,7 @@ namespace UnityEngine
                 component.gameObject.Components.Remove(component);
                 return;
             }
-            var root = (GameObject)obj;
+            if (obj is not GameObject root) return;
             foreach (var o in Tree(root))
             {
                 o.InScene = false;

@@ -17,6 +17,7 @@ namespace Assets.Scripts.Camera
         private float _y;
         private float _yOffset;
         private float _distance;
+        private float _xVelocity;
 
         /// <summary>
         /// Pitch of 11.25 degrees, 9 units back, lifted 1.5 units above the rotated offset.
@@ -36,9 +37,6 @@ namespace Assets.Scripts.Camera
 
         private void ShowFollowMode()
         {
-            // The SmoothDamp velocity restarts at zero on every call, so no speed carries over
-            // between frames.
-            var roTarget = 0.0f;
             var yTarget = Target.localEulerAngles.y;
             // Wraps yaw so the camera turns the short way: at yaw 350 with the camera at 5, the
             // target becomes -10.
@@ -46,7 +44,7 @@ namespace Assets.Scripts.Camera
             {
                 yTarget -= 360;
             }
-            _x = Mathf.SmoothDamp(_x, yTarget, ref roTarget, 0.15f);
+            _x = Mathf.SmoothDamp(_x, yTarget, ref _xVelocity, 0.15f);
             var newRotation = Quaternion.Euler(_y, _x, 0);
             var newPosition = newRotation * new Vector3(0, 0.5f, -_distance) + Target.position;
             newPosition.y += _yOffset;

@@ -85,7 +85,7 @@ namespace Assets.Scripts.CarController
                 {
                     Collider = child.gameObject.GetComponent<WheelCollider>(),
                     Trans = child,
-                    Home = child.eulerAngles
+                    Home = child.localEulerAngles
                 };
                 counter++;
             }
@@ -144,9 +144,10 @@ namespace Assets.Scripts.CarController
                 {
                     factor = 1 - Mathf.Abs((velocity - previousGearSpeed) / currentGearSpeed);
                 }
+                // Above the gear's top speed it gives no torque.
                 else if (velocity > currentGearSpeed)
                 {
-                    factor = currentGearSpeed - velocity;
+                    factor = 0;
                 }
                 torqueGear *= factor;
             }
@@ -156,7 +157,7 @@ namespace Assets.Scripts.CarController
         private void SetAngle(Wheel wheel, float steering)
         {
             wheel.Collider.steerAngle = steering;
-            wheel.Trans.localEulerAngles = wheel.Home + wheel.Trans.transform.up * steering;
+            wheel.Trans.localEulerAngles = wheel.Home + Vector3.up * steering;
         }
 
         private float CalculateTorque()

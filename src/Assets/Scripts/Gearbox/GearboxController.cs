@@ -114,7 +114,7 @@ namespace Assets.Scripts.Gearbox
             }
             // The gear is applied only once the shifter is within 0.1 units of the marker.
             _car.Gear = _markers[_targetId].Marker.Gear;
-            _activeMarker = _markers[_targetId].Marker.Id;
+            _activeMarker = _targetId;
             _move = false;
         }
         

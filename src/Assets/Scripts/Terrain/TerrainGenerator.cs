@@ -91,7 +91,7 @@ namespace Assets.Scripts.Terrain
             BoxCollider col = _areaExit.gameObject.AddComponent<BoxCollider>();
             // With the defaults and the object at the origin, the box is 35 by 150 by 35 centred
             // at (20, 20, 20).
-            col.center = transform.position + new Vector3((Width * PerlinNoise.HorizontalSpacing) / 2, 20, (Length * PerlinNoise.HorizontalSpacing) / 2);
+            col.center = new Vector3((Width * PerlinNoise.HorizontalSpacing) / 2, 20, (Length * PerlinNoise.VerticalSpacing) / 2);
             col.size = new Vector3((Width-5) * PerlinNoise.HorizontalSpacing, 150f, ((Length-5) * PerlinNoise.VerticalSpacing));
             col.isTrigger = true;
             
@@ -206,6 +206,7 @@ namespace Assets.Scripts.Terrain
             mesh.uv = uv.ToArray();
             mesh.RecalculateNormals();
             mesh.RecalculateTangents();
+            Destroy(_filter.mesh);
             _filter.mesh = mesh;
             _renderer.material = _terrainMaterial;
             // The collider shares the rendered mesh, so cars ride on the lifted road too.
@@ -323,7 +324,7 @@ namespace Assets.Scripts.Terrain
                     if (y+1 < Length && road[x, y + 1] != null)
                     {
                         tl = road[x, y + 1].BottomLeft;
-                    }else if (x - 1 > Width && y + 1 < Length && road[x - 1, y + 1] != null)
+                    }else if (x - 1 >= 0 && y + 1 < Length && road[x - 1, y + 1] != null)
                     {
                         tl = road[x - 1, y + 1].BottomRight;
                     }
@@ -369,7 +370,7 @@ namespace Assets.Scripts.Terrain
 
                         // Only vehicles already queued get this point, so later ones start further
                         // along the road; integer jitter is -2 to 1.
-                        for (int i = 0; i < _vehicles.Count - 1; i++)
+                        for (int i = 0; i < _vehicles.Count; i++)
                         {
                             _vehicles[i].AiPoints.Add(centre + new Vector3(Random.Range(-2, 2), 2, Random.Range(-2, 2)));
                         }
@@ -416,7 +417,7 @@ namespace Assets.Scripts.Terrain
                             }
                             CreateMergingTri(vertices, tris, uv, lft, road[x+1,y-1].BottomLeft, road[x,y].BottomLeft);
                         }
-                        else if (x - 1 > 0 && road[x-1, y-1] != null)
+                        else if (x - 1 >= 0 && road[x-1, y-1] != null)
                         {
                             CreateMergingTri(vertices, tris, uv, road[x,y].BottomRight, road[x-1,y-1].BottomRight, road[x,y].BottomLeft);
                         }
@@ -433,7 +434,7 @@ namespace Assets.Scripts.Terrain
                             }
                             CreateMergingTri(vertices, tris, uv, lft, road[x+1,y+1].BottomLeft, road[x,y].TopLeft);
                         }
-                        else if (x - 1 > 0 && road[x-1, y+1] != null)
+                        else if (x - 1 >= 0 && road[x-1, y+1] != null)
                         {
                             CreateMergingTri(vertices, tris, uv, road[x,y].TopRight, road[x-1,y+1].BottomRight, road[x-1,y+1].TopRight);
                         }

@@ -86,8 +86,17 @@ namespace Assets.Scripts.Terrain
 
             // This must run before the overlays, because SetMountainHeights picks cells by Type 4
             // and reads the Road grid.
-            meshData.Road = GeneratePolyRoads(width, length, terrain, perlinNoise, navTargets, rewriteTop);
-            SetMountainHeights(meshData, width, length, perlinNoise, mountainModifer);
+            var road = GeneratePolyRoads(width, length, terrain, perlinNoise, navTargets, rewriteTop);
+            // Rows below start keep their road cells and heights.
+            for (var i = 0; i < start && i < length; i++)
+            {
+                for (var x = 0; x < width; x++)
+                {
+                    road[x, i] = meshData.Road[x, i];
+                }
+            }
+            meshData.Road = road;
+            SetMountainHeights(meshData, width, length, perlinNoise, mountainModifer, start);
         }
         /// <summary>
         /// Walks the road centre row by row and marks a band of 2 * distance columns as type 4.
@@ -116,11 +125,11 @@ namespace Assets.Scripts.Terrain
                 {
                     if (x > 0 && Mathf.Abs(result[(int)x - 1, i].Height - y) < 0.5f)
                     {
-                        x += 1;
+                        x -= 1;
                     }
                     else if (x < width && Mathf.Abs(result[(int)x + 1, i].Height - y) < 0.5f)
                     {
-                        x -= 1;
+                        x += 1;
                     }
 
                 }
@@ -152,7 +161,7 @@ namespace Assets.Scripts.Terrain
                 // The centre column always lies inside the band, so this cell was set just above.
                 road[(int)x, i].Center = true;
 
-                _roadHeight[i] = totalDist / distance * 2;
+                _roadHeight[i] = totalDist / (distance * 2);
 
                 count++;
                 // Every next + 1 rows the half-width moves by one, staying within 3 to 12.
@@ -224,9 +233,9 @@ namespace Assets.Scripts.Terrain
         /// Applies two noise overlays. The first lowers every non-road cell. The second adds
         /// variation everywhere, then sets the terrain under the road 1 unit below it.
         /// </summary>
-        void SetMountainHeights(PolyData data, int width, int length, Noise noise, float mountainModifer)
+        void SetMountainHeights(PolyData data, int width, int length, Noise noise, float mountainModifer, int start)
         {
-            for (var z = 0; z < length; z++)
+            for (var z = start; z < length; z++)
             {
                 for (var x = 0; x < width; x++)
                 {
@@ -267,7 +276,7 @@ namespace Assets.Scripts.Terrain
                 }
             }
 
-            for (var z = 0; z < length; z++)
+            for (var z = start; z < length; z++)
             {
                 for (var x = 0; x < width; x++)
                 {
