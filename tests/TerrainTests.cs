@@ -65,9 +65,10 @@ public class TerrainTests
         // Scrolled half a map on, the top half is built afresh and the kept rows stay as they are.
         var data = Play.Private<PolyData>(terrain, "_meshData");
         Engine.Send(terrain, "ShiftMapData");
-        var kept = Enumerable.Range(0, 50).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => (data.Road[x, y], data.Road[x, y]?.Height, data.Terrain[x, y].Height))).ToList();
+        List<(PolyMeshData, float?, float)> Kept() => Enumerable.Range(0, 50).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => (data.Road[x, y], data.Road[x, y]?.Height, data.Terrain[x, y].Height))).ToList();
+        var kept = Kept();
         terrain.GetComponent<VisibleRoad>().CreatePolyTerrain(data, terrain.Width, terrain.Length, terrain._position, terrain.PerlinNoise, new List<Vector3>(), terrain.MountainModifer, true);
-        Assert.Equal(kept, Enumerable.Range(0, 50).SelectMany(y => Enumerable.Range(0, terrain.Width).Select(x => (data.Road[x, y], data.Road[x, y]?.Height, data.Terrain[x, y].Height))));
+        Assert.Equal(kept, Kept());
         Assert.Contains(Enumerable.Range(0, terrain.Width), x => data.Road[x, 60] != null);
     }
 
