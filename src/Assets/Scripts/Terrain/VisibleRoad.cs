@@ -11,10 +11,6 @@ namespace Assets.Scripts.Terrain
     {
         float[] _roadHeight;
 
-        public VisibleRoad()
-        {
-        }
-
         /// <summary>
         /// With rewriteTop, rows below 50 keep their contents and the noise is sampled 50 rows
         /// further on, so row i reads what row i + 50 would. Terrain must already hold at least

@@ -13,10 +13,6 @@ namespace Assets.Scripts.TerrainAi
 
         public static AiControllers Instance;
 
-        public AiControllers()
-        {
-        }
-
         void Awake()
         {
             // The last instance to wake overwrites this.
