@@ -173,12 +173,11 @@ namespace Assets.Scripts.CarController
             // 4050 rpm gives 33.75 here.
             var rps = appRpm / 60 / 2;
             var cylinders = 8f;
-            var bore = cylinderBore;
             // Zero throttle makes this factor zero, so the result is zero.
             var intakeVolumetricEfficiency = 1000000 * Throttle;
             // At full throttle this comes to about 1602. The value is used as the input to
             // TorqueCurve.
-            var powerLbft = cylinders * (Mathf.PI / 2f) * Mathf.Pow(bore, 2) * _pistonStroke * intakeVolumetricEfficiency * rps * 0.00134102f; //0.00134102f = 1 watt to h.p.
+            var powerLbft = cylinders * (Mathf.PI / 2f) * Mathf.Pow(cylinderBore, 2) * _pistonStroke * intakeVolumetricEfficiency * rps * 0.00134102f; //0.00134102f = 1 watt to h.p.
             return powerLbft;
         }
 
