@@ -132,7 +132,7 @@ namespace Assets.Scripts.Gameplay
             {
                 state.SetRumble(_players[1], 0.75f, 0.75f);
                 return;
-            };
+            }
             ChangeGears(stick);            
         }
 
