@@ -10,7 +10,7 @@ namespace Assets.Scripts.Gearbox
         private CarController.CarController _car;
         private Transform _shifter;
         private int _activeMarker;
-        private int _targetId;
+        private int _targetMarker;
         private Vector3 _targetPosition;
         private bool _move;
 
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Gearbox
                 {
                     continue;
                 }
-                _targetId = i;
+                _targetMarker = i;
                 _targetPosition = _markers[i].Position;
                 _move = true;
                 break;
@@ -113,8 +113,8 @@ namespace Assets.Scripts.Gearbox
                 return;
             }
             // The gear is applied only once the shifter is within 0.1 units of the marker.
-            _car.Gear = _markers[_targetId].Marker.Gear;
-            _activeMarker = _targetId;
+            _car.Gear = _markers[_targetMarker].Marker.Gear;
+            _activeMarker = _targetMarker;
             _move = false;
         }
         
