@@ -73,8 +73,8 @@ public class SteeringWheelController : MonoBehaviour
         float prevSteerAngle = CarController.CarController.Instance.Steering;
         
         // Maps the wheel angle linearly onto ±45 and flips the sign; e.g. z = -540 gives 22.5.
-        float wheelPercentage = ((_wheelAngle.z - _minAngle) / (_maxAngle - _minAngle) * (_maxSteer - _minSteer) + _minSteer) *-1;
-        float change = wheelPercentage - prevSteerAngle;
+        float steerAngle = ((_wheelAngle.z - _minAngle) / (_maxAngle - _minAngle) * (_maxSteer - _minSteer) + _minSteer) *-1;
+        float change = steerAngle - prevSteerAngle;
         CarController.CarController.Instance.Steering += change;
 
     }
