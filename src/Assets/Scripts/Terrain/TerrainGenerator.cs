@@ -222,19 +222,19 @@ namespace Assets.Scripts.Terrain
         /// </summary>
         private void DrawTerrain(List<Vector3> vertices, List<int> tris, List<Vector2> uv, PolyMeshData[,] terrain)
         {
-            Vector3 zOffset = Vector3.zero;
+            Vector3 yOffset = Vector3.zero;
             
             for (int y = 0; y < Length; y++)
             {
                 for (int x = 0; x < Width; x++)
                 {
-                    zOffset = Vector3.zero;
+                    yOffset = Vector3.zero;
                     // The whole quad drops 1.5; neighbours still borrow this cell's unshifted
                     // TopRight.
                     if (terrain[x, y].Type == 4)
                     {
                         // add river line vertices
-                        zOffset = new Vector3(0f, -1.5f, 0f);
+                        yOffset = new Vector3(0f, -1.5f, 0f);
                     }
 
                     int idx = vertices.Count;
@@ -256,10 +256,10 @@ namespace Assets.Scripts.Terrain
                         br = terrain[x, y - 1].TopRight;
                     }
                     
-                    vertices.Add(bl+zOffset);
-                    vertices.Add(tl+zOffset);
-                    vertices.Add(tr+zOffset);
-                    vertices.Add(br+zOffset);
+                    vertices.Add(bl+yOffset);
+                    vertices.Add(tl+yOffset);
+                    vertices.Add(tr+yOffset);
+                    vertices.Add(br+yOffset);
                     tris.Add(idx);
                     tris.Add(idx+1);
                     tris.Add(idx+2);
